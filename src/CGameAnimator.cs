@@ -76,6 +76,14 @@ public class CGameAnimator: MonoBehaviour
 	float _BlinkStartTime;
 	bool blinkUpdating = false;
 
+	bool foldRun = false;
+	GameObject _Folded;
+	Vector3 _FoldFrom;
+	Vector3 _FoldTo;
+	public float _FoldTime;
+	public AnimationCurve _FoldCurve;
+	float _FoldProgress;
+
 	public event System.Action _OnCompleted;
 
 	public void RotateCoin(GameObject coin)
@@ -159,6 +167,23 @@ public class CGameAnimator: MonoBehaviour
 		_BlinkStartTime = Time.time;
 	}
 
+	/// <summary>
+	/// Slides the object to the local position `to`. A fold still running ends at its target
+	/// first, without raising _OnCompleted.
+	/// </summary>
+	public void Fold(GameObject folded, Vector3 to)
+	{
+		if (foldRun)
+		{
+			_Folded.transform.localPosition = _FoldTo;
+		}
+		_Folded = folded;
+		_FoldFrom = folded.transform.localPosition;
+		_FoldTo = to;
+		_FoldProgress = 0;
+		foldRun = true;
+	}
+
 	void Update()
 	{
 		if (coinRun)
@@ -200,6 +225,10 @@ public class CGameAnimator: MonoBehaviour
 		if(blinkRun)
 		{
 			UpdateBlink();
+		}
+		if (foldRun)
+		{
+			UpdateFold();
 		}
 	}
 
@@ -329,6 +358,20 @@ public class CGameAnimator: MonoBehaviour
 			// Alpha is a fraction of the alpha captured at the start, so repeated frames do not
 			// compound the fade.
 			_BlinkSprite.ChangeColor(_BlinkSprite._Color.WithAlpha(_BlinkColor.a * _BlinkCurve.Evaluate(_BlinkProgress)));
+		}
+	}
+
+	void UpdateFold()
+	{
+		_FoldProgress = Mathf.Clamp01(_FoldProgress + Time.deltaTime / _FoldTime);
+		_Folded.transform.localPosition = Vector3.Lerp(_FoldFrom, _FoldTo, _FoldCurve.Evaluate(_FoldProgress));
+		if (_FoldProgress >= 1)
+		{
+			foldRun = false;
+			if (_OnCompleted != null)
+			{
+				_OnCompleted();
+			}
 		}
 	}
 

@@ -135,6 +135,7 @@ public class CMenuScreen : CBaseScreen
 	public void OnExit()
 	{
 		_GameLogic.FoldOutHorizontal( _GameLogic._ExitScreen );
+		StartCoroutine( Wait() );
 	}
 	
 	IEnumerator Wait()

@@ -18,6 +18,7 @@ public class HomeScreen : MonoBehaviour {
 	public Button btnSubmit;
 	public Text txtError;
 	public Image imgProgress;
+	public string _ConnectionUrl = "http://www.google.com";
 
 	void Awake()
 	{
@@ -123,7 +124,7 @@ public class HomeScreen : MonoBehaviour {
 	public bool HasConnection() {
 		try {
 			using (WebClient client = new WebClient())
-			using (client.OpenRead("http://www.google.com"))
+			using (client.OpenRead(_ConnectionUrl))
 			{
 				return true;
 			}

@@ -11,6 +11,7 @@ using KHD;
 public class LeaderboardHandler : MonoBehaviour {
 
 	public static LeaderboardHandler Instance;
+	public string _ServerUrl = "http://203.0.113.10/~gameapi/game/index.php";
 
 	public GameObject _content,_prfbLeader;
 	public Text txtMyRank,txtMyRankPoins,txtWinner;
@@ -138,7 +139,7 @@ public class LeaderboardHandler : MonoBehaviour {
 		}
 		_panelLoading.SetActive (true);
 		Debug.Log (PlayerPrefs.GetString ("Email"));
-		string url = "http://203.0.113.10/~gameapi/game/index.php/UserScore/GetUserResult?user_email="+PlayerPrefs.GetString("Email")+"&date="+_Date+"&limit=20";
+		string url = _ServerUrl + "/UserScore/GetUserResult?user_email="+PlayerPrefs.GetString("Email")+"&date="+_Date+"&limit=20";
 
 
 		WWW web = new WWW (url);
@@ -193,7 +194,7 @@ public class LeaderboardHandler : MonoBehaviour {
 			Destroy (_p [i].gameObject);
 		}
 		_panelLoading.SetActive (true);
-		string url = "http://203.0.113.10/~gameapi/game/index.php/UserScore/GetOverallResult?limit=20&user_email="+PlayerPrefs.GetString("Email")+"";
+		string url = _ServerUrl + "/UserScore/GetOverallResult?limit=20&user_email="+PlayerPrefs.GetString("Email")+"";
 
 
 		WWW web = new WWW (url);
@@ -240,7 +241,7 @@ public class LeaderboardHandler : MonoBehaviour {
 			Debug.Log ("Email Null");
 			yield break;
 		}
-		string url = "http://203.0.113.10/~gameapi/game/index.php/UserScore/saveLevelScore?user_email=" + PlayerPrefs.GetString ("Email") + "&user_name=" + WWW.EscapeURL (PlayerPrefs.GetString ("Username")) + "&score=" + score + "&level=" + level + "&over_all_score=" + allTimeScore + "";
+		string url = _ServerUrl + "/UserScore/saveLevelScore?user_email=" + PlayerPrefs.GetString ("Email") + "&user_name=" + WWW.EscapeURL (PlayerPrefs.GetString ("Username")) + "&score=" + score + "&level=" + level + "&over_all_score=" + allTimeScore + "";
 
 		WWW web = new WWW (url);
 		yield return web;
@@ -254,7 +255,7 @@ public class LeaderboardHandler : MonoBehaviour {
 		if (string.IsNullOrEmpty (PlayerPrefs.GetString ("Email"))) {
 			yield break;
 		}
-		string url = "http://203.0.113.10/~gameapi/game/index.php/UserScore/GetResult/1?user_email=" + PlayerPrefs.GetString ("Email") + "";
+		string url = _ServerUrl + "/UserScore/GetResult/1?user_email=" + PlayerPrefs.GetString ("Email") + "";
 
 
 		WWW web = new WWW (url);

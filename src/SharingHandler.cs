@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using TORVONO;
+using KHD;
 
 /// <summary>
 /// Shares a screenshot or text through an Android ACTION_SEND chooser. Instance points to the most

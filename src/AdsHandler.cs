@@ -3,11 +3,18 @@ using UnityEngine;
 using GoogleMobileAds.Api;
 using GoogleMobileAds.Api.Mediation;
 
-public class admobdemo : MonoBehaviour
+public class AdsHandler : MonoBehaviour
 {
+	public static AdsHandler Instance;
+
 	private InterstitialAd interstitial;
 
 	private RewardBasedVideoAd rewardAd;
+
+	void Awake ()
+	{
+		Instance = this;
+	}
 
 	void Start ()
 	{
@@ -72,6 +79,20 @@ public class admobdemo : MonoBehaviour
 			rewardAd.LoadAd (request, "YOUR_REWARDED_AD_UNIT_ID");
 
 		}
+	}
+	// Plays the rewarded video, once it has loaded when none was ready.
+	public void ShowAds ()
+	{
+		if (!rewardAd.IsLoaded ()) {
+			rewardAd.OnAdLoaded += ShowLoaded;
+		}
+		VideoAd ();
+	}
+
+	void ShowLoaded (object sender, System.EventArgs args)
+	{
+		rewardAd.OnAdLoaded -= ShowLoaded;
+		VideoAd ();
 	}
 	//插页广告
 	private void RequestInterstitial ()

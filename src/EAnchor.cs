@@ -1,0 +1,12 @@
+public enum EAnchor
+{
+	CENTER,
+	TOP_LEFT,
+	TOP,
+	TOP_RIGHT,
+	LEFT,
+	RIGHT,
+	BOTTOM_LEFT,
+	BOTTOM,
+	BOTTOM_RIGHT,
+}

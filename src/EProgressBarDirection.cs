@@ -1,0 +1,5 @@
+public enum EProgressBarDirection
+{
+	HORIZONTAL,
+	VERTICAL,
+}

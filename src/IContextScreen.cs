@@ -1,0 +1,7 @@
+/// <summary>
+/// A screen opened from several places that goes back to the screen it replaced.
+/// </summary>
+public interface IContextScreen
+{
+	CBaseScreen _FromScreen { get; set; }
+}
