@@ -20,6 +20,7 @@ public class CHiresAnimationGenerator : MonoBehaviour
 			_Recording = true;
 			_RecordingTime = Time.time;
 			_TakeIndex++;
+			_ImageIndex = 0;
 		}
 
 		if (Input.GetKeyDown (KeyCode.F10) && _Recording) {

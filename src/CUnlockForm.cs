@@ -39,7 +39,9 @@ public class CUnlockForm : CInteractionBase
         _DoneView.SetActive(false);
         _PlayNowButton.gameObject.SetActive(false);
 
-        if (_GameLogic._Player._FinishedLastLevel)
+        if (_GameLogic._Player._FinishedLastLevel && _GameLogic._GameScreen._LevelData._UpdatePacks.Length > _GameLogic._Player._UpdatePacksUnlocked)
+            ShowAvailable();
+        else if (_GameLogic._Player._FinishedLastLevel)
         {
             EtceteraAndroid.showEmailComposer("support@puzzles.example",
                     "Finished all the Levels! Inform me when you update the game with more levels.", string.Empty,

@@ -74,6 +74,7 @@ public class FUILabel : MonoBehaviour
 			{
 				_TextMesh.text = _EllipsisString;
 				_EllipsisStringWidth = _TextSize.width;
+				_TextMesh.text = _Text;
 			}
 			
 			// If the ellipsis alone is at least _Width, the text is left unclamped.

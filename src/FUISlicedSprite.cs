@@ -76,21 +76,21 @@ public class FUISlicedSprite : FUISpriteBase
 			{
 				new Vector3(0, 0, 0) + offset,
 				new Vector3(left, 0, 0) + offset,
-				new Vector3(0, top, 0) + offset,
-				new Vector3(left, top, 0) + offset,
+				new Vector3(0, bottom, 0) + offset,
+				new Vector3(left, bottom, 0) + offset,
 				
 				new Vector3(_Width - right, 0, 0) + offset,
 				new Vector3(_Width, 0, 0) + offset,
-				new Vector3(_Width - right, top, 0) + offset,
-				new Vector3(_Width, top, 0) + offset,
+				new Vector3(_Width - right, bottom, 0) + offset,
+				new Vector3(_Width, bottom, 0) + offset,
 				
-				new Vector3(0, _Height - bottom, 0) + offset,
-				new Vector3(left, _Height - bottom, 0) + offset,
+				new Vector3(0, _Height - top, 0) + offset,
+				new Vector3(left, _Height - top, 0) + offset,
 				new Vector3(0, _Height, 0) + offset,
 				new Vector3(left, _Height, 0) + offset,
 				
-				new Vector3(_Width - right, _Height - bottom, 0) + offset,
-				new Vector3(_Width, _Height - bottom, 0) + offset,
+				new Vector3(_Width - right, _Height - top, 0) + offset,
+				new Vector3(_Width, _Height - top, 0) + offset,
 				new Vector3(_Width - right, _Height, 0) + offset,
 				new Vector3(_Width, _Height, 0) + offset,
 			};

@@ -60,7 +60,8 @@ namespace UnityEngine
 		internal void DestroyNow()
 		{
 			if (destroyed) return;
-			foreach (Component c in comps.ToArray())
+			// Scripts go first, so that their OnDestroy still finds the engine components beside them.
+			foreach (Component c in comps.OrderBy(c => c is MonoBehaviour ? 0 : 1).ToArray())
 				if (!(c is Transform)) c.DestroyNow();
 			foreach (Transform t in trans.children.ToArray()) t.gameObject.DestroyNow();
 			trans.Detach();
