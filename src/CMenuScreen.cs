@@ -135,7 +135,8 @@ public class CMenuScreen : CBaseScreen
 	public void OnExit()
 	{
 		_GameLogic.FoldOutHorizontal( _GameLogic._ExitScreen );
-		StartCoroutine( Wait() );
+		// The menu screen is hidden by the fold, so the game logic runs the wait.
+		_GameLogic.StartCoroutine( Wait() );
 	}
 	
 	IEnumerator Wait()

@@ -15,7 +15,7 @@ public static class FB
 		string user = Environment.GetEnvironmentVariable("FACEBOOK_USER");
 		User = string.IsNullOrEmpty(user) ? null : user;
 		Debug.Log(IsLoggedIn ? "Facebook login: " + User : "Facebook login refused: FACEBOOK_USER is not set");
-		callback(IsLoggedIn);
+		new GameObject("FacebookDialog").AddComponent<FacebookDialog>()._Callback = callback;
 	}
 
 	// id and name of each friend; none while logged out.
@@ -42,5 +42,17 @@ public static class FB
 			Debug.Log("Facebook app request to " + string.Join(",", to) + ": " + message);
 		}
 		callback(IsLoggedIn);
+	}
+}
+
+// The login dialog answers in a later frame, as the SDK's does.
+public class FacebookDialog : MonoBehaviour
+{
+	public Action<bool> _Callback;
+
+	void Update()
+	{
+		Destroy(gameObject);
+		_Callback(FB.IsLoggedIn);
 	}
 }
