@@ -69,6 +69,12 @@ public class CGameLogic : MonoBehaviour, IFUICameraListener
 			CAudioManager.EnableMusic();
 			CAudioManager.PlayMenuTrack();
 		}
+		else
+		{
+			// As the settings' sound switch left it.
+			CAudioManager.MuteMusic();
+			CAudioManager.MuteSound();
+		}
 		_GameScreen.LoadLevel(_Player._Progress, false);
 	}
 

@@ -48,7 +48,7 @@ public class GameServer
 		{
 			HttpListenerContext c;
 			try { c = listener.GetContext(); } catch { return; }
-			try { Handle(c.Request, c.Response); } catch (Exception e) { Console.Error.WriteLine(e); c.Response.StatusCode = 500; }
+			try { Handle(c.Request, c.Response); } catch (Exception e) { Console.Error.WriteLine(e.Message); try { c.Response.StatusCode = 500; } catch { } }
 			try { c.Response.Close(); } catch { }
 		}
 	}

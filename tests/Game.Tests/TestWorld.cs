@@ -76,6 +76,23 @@ public static class TestWorld
 		for (int i = 1; i <= frames; i++) { Point(Vector3.Lerp(from, to, (float)i / frames)); EngineLoop.Step(); }
 	}
 
+	// A scene as the host builds it, after its first frame.
+	public static void Load(string scene)
+	{
+		Reset();
+		Scenes.RegisterAll();
+		EngineLoop.LoadScene(scene);
+		EngineLoop.Step();
+	}
+
+	// Frames until done, for at most `seconds` of real time (answers from the network arrive meanwhile).
+	public static bool RunUntil(Func<bool> done, float seconds = 5)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!done() && clock.Elapsed.TotalSeconds < seconds) { EngineLoop.Step(); System.Threading.Thread.Sleep(5); }
+		return done();
+	}
+
 	// Receives FUIEventHandler messages: "Hit" without argument logs "hit", with one logs the argument.
 	public class Probe : MonoBehaviour
 	{
