@@ -61,7 +61,7 @@ public static class Scenes
 		var cam = Child(null, "Main Camera", false);
 		cam.tag = "MainCamera";
 		cam.transform.localPosition = new Vector3(0, 0, -10);
-		cam.AddComponent<Camera>().orthographic = true;
+		cam.AddComponent<Camera>();
 		var fuiCamera = cam.AddComponent<FUICamera>();
 		Add<FUIRoot>(null, "FUIRoot");
 

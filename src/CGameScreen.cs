@@ -61,7 +61,7 @@ public class CGameScreen : CBaseScreen
 				{
 					labels[i] = i < answer.Length ? answer[i] : (char)('A' + random.Next(26));
 				}
-				random.Shuffle(labels);
+				Extensions.Shuffle(random, labels);
 				player._KeyboardLevel = level;
 				player._KeyboardLabels = new string(labels);
 				player._RemovedKeyIndices = new List<int>();

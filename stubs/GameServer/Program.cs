@@ -111,8 +111,7 @@ public class GameServer
 			if (w == null)
 				Json(res, new { status = 0 });
 			else
-				Json(res, new { status = 1, users = new { user_email = w.Email, user_name = w.Name, game_date = date,
-					wincode = date.Replace("-", "").Substring(2) + char.ToUpperInvariant(w.Email[0]), score = w.Day } });
+				Json(res, new { status = 1, users = new { user_email = w.Email, user_name = w.Name, game_date = date, score = w.Day } });
 		} else {
 			res.StatusCode = 404;
 		}

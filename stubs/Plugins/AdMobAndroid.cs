@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-public enum AdMobAdPlacement { TopLeft, TopCenter, TopRight, Centered, BottomLeft, BottomCenter, BottomRight }
+public enum AdMobAdPlacement { Centered }
 
 namespace Prime31
 {

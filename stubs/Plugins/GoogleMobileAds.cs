@@ -34,7 +34,6 @@ namespace GoogleMobileAds.Api
 	public class RewardBasedVideoAd
 	{
 		public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
-		public static double RewardAmount = 10;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication, OnAdFailedToLoad;
 		public event EventHandler<Reward> OnAdRewarded;
 		bool _Loaded;
@@ -52,10 +51,10 @@ namespace GoogleMobileAds.Api
 		{
 			if(!_Loaded) return;
 			_Loaded = false;
-			Console.WriteLine("Ad: video shown, reward " + RewardAmount + " coins");
+			Console.WriteLine("Ad: video shown");
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
-			OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = RewardAmount });
+			OnAdRewarded?.Invoke(this, new Reward());
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}

@@ -7,7 +7,7 @@ using GooglePlayGames.BasicApi;
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum CommonStatusCodes { Success = 0, SignInRequired = 4, Canceled = 16 }
+	public enum CommonStatusCodes { Success = 0, SignInRequired = 4 }
 
 	public class PlayGamesClientConfiguration
 	{

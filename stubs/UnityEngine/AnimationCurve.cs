@@ -22,9 +22,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(t0, v0, 0, slope), new Keyframe(t1, v1, slope, 0));
 		}
 
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-			new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0;

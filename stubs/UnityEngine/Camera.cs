@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5;
-		public bool orthographic { get; set; } = true; // only orthographic maths is done
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
 		// The first enabled camera on an active object tagged "MainCamera".

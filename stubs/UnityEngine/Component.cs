@@ -10,16 +10,11 @@ namespace UnityEngine
 		internal GameObject owner;
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
 		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => owner.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
 
 		internal virtual void DestroyNow()
 		{
@@ -86,13 +81,10 @@ namespace UnityEngine
 			if (!c.done) EngineLoop.coroutines.Add(c);
 			return c;
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineLoop.coroutines.Where(c => c.routine == routine)) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.coroutines.Where(c => c.owner == this)) c.done = true; }
 
 		public void Invoke(string methodName, float time) => EngineLoop.invokes.Add((this, methodName, EngineLoop.Now + time));
 		public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 
 		public static void print(object message) => Debug.Log(message);
 	}

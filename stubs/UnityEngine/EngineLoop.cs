@@ -109,12 +109,12 @@ namespace UnityEngine
 					if (!b.started && b.isActiveAndEnabled)
 					{
 						b.started = true;
-						if (Call(b, "Start") is IEnumerator e) b.StartCoroutine(e);
+						Guard(() => { if (Call(b, "Start") is IEnumerator e) b.StartCoroutine(e); });
 					}
 				foreach (MonoBehaviour b in live)
-					if (b.started && b.isActiveAndEnabled) Call(b, "Update");
+					if (b.started && b.isActiveAndEnabled) Guard(() => Call(b, "Update"));
 				foreach (Coroutine c in coroutines.ToArray())
-					if (c.frame != frame) c.Advance();
+					if (c.frame != frame) Guard(c.Advance);
 				coroutines.RemoveAll(c => c.done || c.owner.destroyed);
 				foreach (var i in invokes.Where(i => i.at <= Now + 1e-5).ToArray())
 				{
@@ -122,7 +122,7 @@ namespace UnityEngine
 					if (i.owner.destroyed) continue;
 					MethodInfo m = FindMethod(i.owner.GetType(), i.method, 0);
 					if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
-					else m.Invoke(i.owner, BindingFlags.DoNotWrapExceptions, null, null, null);
+					else Guard(() => m.Invoke(i.owner, BindingFlags.DoNotWrapExceptions, null, null, null));
 				}
 				foreach (AsyncOperation op in loading.ToArray())
 				{
@@ -140,6 +140,13 @@ namespace UnityEngine
 				}
 			}
 			finally { Input.EndFrame(); }
+		}
+
+		// As in Unity, what a script throws is logged and the rest of the frame goes on.
+		static void Guard(Action a)
+		{
+			try { a(); }
+			catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message); }
 		}
 
 		static void DestroyPending()

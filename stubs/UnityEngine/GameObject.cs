@@ -16,14 +16,12 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		readonly Transform trans;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			trans = new Transform { owner = this };
 			comps.Add(trans);
 			EngineLoop.all.Add(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform => trans;

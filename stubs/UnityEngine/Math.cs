@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
 		public static Vector2 one => new Vector2(1, 1);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
@@ -33,9 +32,6 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 right => new Vector3(1, 0, 0);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -66,7 +62,6 @@ namespace UnityEngine
 
 		// Unity order: around z, then x, then y.
 		public static Quaternion Euler(float x, float y, float z) => Axis(y, 1) * Axis(x, 0) * Axis(z, 2);
-		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -92,8 +87,6 @@ namespace UnityEngine
 		public float xMax => x + width;
 		public float yMax => y + height;
 		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains((Vector2)p);
 		public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 	}
 
@@ -101,18 +94,14 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Min(params float[] values) { float m = values[0]; foreach (float v in values) m = Min(m, v); return m; }
 		public static float Abs(float v) => Math.Abs(v);
-		public static int Abs(int v) => Math.Abs(v);
 		public static float Sin(float v) => (float)Math.Sin(v);
 		public static float Cos(float v) => (float)Math.Cos(v);
 	}

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) =>
 			EngineLoop.all.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).FirstOrDefault(type.IsInstanceOfType);
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
 		// Clones a GameObject tree (or a component's GameObject, returning the clone's component) with its
 		// components' fields; references into the original tree are pointed at the clone's objects. Any other

@@ -10,7 +10,6 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -42,20 +41,17 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) => Set(Data.Ints, key, value);
-		public static void SetFloat(string key, float value) => Set(Data.Floats, key, value);
-		public static void SetString(string key, string value) => Set(Data.Strings, key, value);
+		// As in Unity, null is kept as an empty string.
+		public static void SetString(string key, string value) => Set(Data.Strings, key, value ?? "");
 		public static int GetInt(string key, int defaultValue = 0) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-		public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+		public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key);
 
 		public static void DeleteKey(string key)
 		{
 			Store d = Data;
-			if (d.Ints.Remove(key) | d.Floats.Remove(key) | d.Strings.Remove(key)) Save();
+			if (d.Ints.Remove(key) | d.Strings.Remove(key)) Save();
 		}
-
-		public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
 
 		public static void Save()
 		{

@@ -31,7 +31,6 @@ namespace UnityEngine
 	public class MeshRenderer : Component
 	{
 		public Material sharedMaterial;
-		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
 	}
 
 	public class Material : Object { }
@@ -42,12 +41,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
-	public class TextAsset : Object
-	{
-		public string text { get; }
-		public TextAsset(string text) { this.text = text; }
-		public override string ToString() => text;
-	}
+	public class TextAsset : Object { }
 
 	public static class Gizmos
 	{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		Quaternion lrot = Quaternion.identity;
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p == par) return;

@@ -21,20 +21,18 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 
-		// GET without postData, POST with it.
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
 			HttpRequestMessage request;
 			try
 			{
-				request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, new Uri(url));
+				request = new HttpRequestMessage(HttpMethod.Get, new Uri(url));
 			}
 			catch (Exception e) { error_ = e.Message; task = Task.CompletedTask; return; }
-			if (postData != null) request.Content = new ByteArrayContent(postData);
 			if (headers != null)
 				foreach (var h in headers)
-					if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					request.Headers.TryAddWithoutValidation(h.Key, h.Value);
 			task = Send(request);
 		}
 

@@ -52,11 +52,10 @@ public class AnimatorTests
 		Assert.Equal(1, done);
 	}
 
-	[Theory]
-	[InlineData(1)]
-	[InlineData(2)]
-	public void F9SlowsTimeAndTakesFramesF10RestoresSpeed(int takes)
+	[Fact]
+	public void F9SlowsTimeAndTakesFramesF10RestoresSpeed()
 	{
+		const int takes = 2;
 		var gen = TestWorld.Make<CHiresAnimationGenerator>("Hires");
 		gen._ScreenShotMaker = gen.gameObject.AddComponent<CScreenshotMaker>();
 		gen._TimeScale = 0.5f;

@@ -177,29 +177,18 @@ public class FuiTests
 	}
 
 	[Fact]
-	public void SlicedSpriteHasSixteenVerticesAndShrinksBordersToFit()
+	public void SlicedSpriteHasSixteenVerticesAndShrinksBordersToFitEachRowAtItsOwnBorder()
 	{
-		W.Atlas._Sprites[0]._Left = W.Atlas._Sprites[0]._Right = W.Atlas._Sprites[0]._Top = W.Atlas._Sprites[0]._Bottom = 20;
+		var i = W.Atlas._Sprites[0];
+		i._Left = i._Right = 20; i._Bottom = 10; i._Top = 30;
 		var s = W.Sprite<FUISlicedSprite>();
 		s._Width = 30; s._Height = 200; s._Anchor = EAnchor.BOTTOM_LEFT;
 		EngineLoop.Step();
 		Mesh m = s.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(16, m.vertices.Length);
 		Assert.Equal(54, m.triangles.Length);
-		Assert.Equal(new[] { P(0, 0), P(15, 0), P(0, 15), P(15, 15) }, m.vertices.Take(4));
-		Assert.Equal(P(30, 200), m.vertices[15]);
-	}
-
-	[Fact]
-	public void SlicedSpriteRowsFollowTheirOwnBorders()
-	{
-		var i = W.Atlas._Sprites[0];
-		i._Left = i._Right = 1; i._Bottom = 2; i._Top = 10;
-		var s = W.Sprite<FUISlicedSprite>();
-		s._Anchor = EAnchor.BOTTOM_LEFT;
-		EngineLoop.Step();
-		Mesh m = s.GetComponent<MeshFilter>().mesh;
-		Assert.Equal((2f, 90f), (m.vertices[2].y, m.vertices[8].y));
+		Assert.Equal(new[] { P(0, 0), P(15, 0), P(0, 7.5f), P(15, 7.5f) }, m.vertices.Take(4));
+		Assert.Equal((177.5f, 30f, 200f), (m.vertices[8].y, m.vertices[15].x, m.vertices[15].y));
 	}
 
 	[Fact]

@@ -220,7 +220,7 @@ public class SceneTests : IDisposable
 		RewardBasedVideoAd v = RewardBasedVideoAd.Instance;
 		var seen = new List<string>();
 		EventHandler<EventArgs> open = (s, e) => seen.Add("opening"), start = (s, e) => seen.Add("started"), close = (s, e) => seen.Add("closed");
-		EventHandler<Reward> reward = (s, r) => seen.Add(r.Type + r.Amount);
+		EventHandler<Reward> reward = (s, r) => seen.Add("rewarded");
 		v.OnAdOpening += open; v.OnAdStarted += start; v.OnAdRewarded += reward; v.OnAdClosed += close;
 		var console = Console.Out;
 		var o = new StringWriter();
@@ -238,7 +238,7 @@ public class SceneTests : IDisposable
 			Console.SetOut(console);
 			v.OnAdOpening -= open; v.OnAdStarted -= start; v.OnAdRewarded -= reward; v.OnAdClosed -= close;
 		}
-		Assert.Equal(new[] { "opening", "started", "coins10", "closed", "opening", "started", "coins10", "closed" }, seen);
+		Assert.Equal(new[] { "opening", "started", "rewarded", "closed", "opening", "started", "rewarded", "closed" }, seen);
 		Assert.Contains("Ad: interstitial shown", o.ToString());
 		Open("Home");
 		T("Home AdsTest");

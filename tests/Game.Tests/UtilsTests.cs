@@ -20,7 +20,7 @@ public class UtilsTests
 	public void ShuffleReordersAndKeepsTheElements()
 	{
 		int[] a = Enumerable.Range(0, 20).ToArray();
-		new System.Random(7).Shuffle(a);
+		Extensions.Shuffle(new System.Random(7), a);
 		Assert.NotEqual(Enumerable.Range(0, 20), a);
 		Assert.Equal(Enumerable.Range(0, 20), a.OrderBy(i => i));
 	}
