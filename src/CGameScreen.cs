@@ -28,6 +28,9 @@ public class CGameScreen : CBaseScreen
 	List<CKeyboardLetterGUI> keys = new List<CKeyboardLetterGUI>();
 	// The key whose letter fills each slot; null for empty and exposed slots.
 	CKeyboardLetterGUI[] slotKeys;
+	// Keyboard state of the level shown: the player's own for the newest level, kept over a
+	// restart; a throwaway one for a level played again, so that it leaves the newest level's alone.
+	CPlayer keyboard;
 
 	protected override void Awake()
 	{
@@ -39,6 +42,7 @@ public class CGameScreen : CBaseScreen
 	{
 		CPlayer player = _GameLogic._Player;
 		_CurrentLevel = level;
+		keyboard = level == player._Progress ? player : new CPlayer();
 		Clear(_Slots.transform, slots);
 		Clear(_Keyboard.transform, keys);
 		UpdateCoins();
@@ -53,7 +57,7 @@ public class CGameScreen : CBaseScreen
 			}
 			CLevel data = _LevelData._Levels[level - 1];
 			answer = data.Name.Replace(" ", "").ToUpper();
-			if (player._KeyboardLabels == null || player._KeyboardLevel != level)
+			if (keyboard._KeyboardLabels == null || keyboard._KeyboardLevel != level)
 			{
 				System.Random random = new System.Random();
 				char[] labels = new char[Mathf.Max(_KeyboardSize, answer.Length)];
@@ -62,34 +66,34 @@ public class CGameScreen : CBaseScreen
 					labels[i] = i < answer.Length ? answer[i] : (char)('A' + random.Next(26));
 				}
 				Extensions.Shuffle(random, labels);
-				player._KeyboardLevel = level;
-				player._KeyboardLabels = new string(labels);
-				player._RemovedKeyIndices = new List<int>();
-				player._LettersExposed = false;
+				keyboard._KeyboardLevel = level;
+				keyboard._KeyboardLabels = new string(labels);
+				keyboard._RemovedKeyIndices = new List<int>();
+				keyboard._LettersExposed = false;
 			}
 			slotKeys = new CKeyboardLetterGUI[answer.Length];
 			for (int i = 0; i < answer.Length; i++)
 			{
 				TextMesh slot = _Slots.transform.InstantiateIndexedChild<TextMesh>(_SlotPrefab, i, "Slot");
 				// Exposed letters are always the same slots, every other one from the first.
-				slot.text = player._LettersExposed && i % 2 == 0 ? answer[i].ToString() : "";
+				slot.text = keyboard._LettersExposed && i % 2 == 0 ? answer[i].ToString() : "";
 				slots.Add(slot);
 			}
-			for (int i = 0; i < player._KeyboardLabels.Length; i++)
+			for (int i = 0; i < keyboard._KeyboardLabels.Length; i++)
 			{
 				CKeyboardLetterGUI key = _Keyboard.transform.InstantiateIndexedChild<CKeyboardLetterGUI>(_KeyPrefab, i, "Key");
 				key._Index = i;
-				key._Label.text = player._KeyboardLabels[i].ToString();
+				key._Label.text = keyboard._KeyboardLabels[i].ToString();
 				keys.Add(key);
 			}
 			_Slots.Layout();
 			_Keyboard.Layout();
-			foreach (int index in player._RemovedKeyIndices)
+			foreach (int index in keyboard._RemovedKeyIndices)
 			{
 				keys[index].gameObject.SetActive(false);
 			}
 			_GameLogic._HintsScreen.ResetHints();
-			if (player._LettersExposed)
+			if (keyboard._LettersExposed)
 			{
 				_GameLogic._HintsScreen.SetUsedExpose();
 			}
@@ -165,7 +169,7 @@ public class CGameScreen : CBaseScreen
 		{
 			player._Progress++;
 		}
-		player._KeyboardLabels = null;
+		keyboard._KeyboardLabels = null;
 		bool last = level >= _LevelData._LevelCount;
 		if (last)
 		{
@@ -190,13 +194,13 @@ public class CGameScreen : CBaseScreen
 	void RemoveKey(CKeyboardLetterGUI key)
 	{
 		key.gameObject.SetActive(false);
-		_GameLogic._Player._RemovedKeyIndices.Add(key._Index);
+		keyboard._RemovedKeyIndices.Add(key._Index);
 	}
 
 	public void HintExpose()
 	{
 		ClearSlots();
-		_GameLogic._Player._LettersExposed = true;
+		keyboard._LettersExposed = true;
 		for (int i = 0; i < slots.Count; i += 2)
 		{
 			string letter = answer[i].ToString();

@@ -98,6 +98,7 @@ public class GameTests : IDisposable
 	public void GridLoadsOpenLevelsNotLockedOnesAndAReplayPaysWithoutMovingProgress()
 	{
 		Type(Answer);
+		string keys = Keys;
 		Tap("GameScreen OnThumbs");
 		Run();
 		Assert.True(GameObject.Find("Thumb 001") && GameObject.Find("Thumb 002") && GameObject.Find("Locked 003") && !GameObject.Find("Locked 004"));
@@ -109,7 +110,7 @@ public class GameTests : IDisposable
 		Run();
 		Assert.Equal((1, null), (G._CurrentLevel, L._CurrentScreen));
 		Type(Answer);
-		Assert.Equal((2, 6, 2), (P._Progress, P._Coins, G._CurrentLevel));
+		Assert.Equal((2, 6, 2, keys), (P._Progress, P._Coins, G._CurrentLevel, Keys));
 	}
 
 	[Fact]
