@@ -97,6 +97,11 @@ public class CGameScreen : CBaseScreen
 			{
 				_GameLogic._HintsScreen.SetUsedExpose();
 			}
+			// Keys gone beyond those of the exposed letters were removed by the remove-letters hint.
+			if (keyboard._RemovedKeyIndices.Count > (keyboard._LettersExposed ? (answer.Length + 1) / 2 : 0))
+			{
+				_GameLogic._HintsScreen.SetUsedRemoveLetters();
+			}
 			_GameLogic._InfoScreen.UpdateInfo(data);
 		}
 		_GameLogic._ThumbsScreen.FillGrid(_LevelData);

@@ -62,6 +62,7 @@ public class GameTests : IDisposable
 		Assert.Equal((30, keys), (P._Coins, Keys));
 		Tap("GameScreen OnHints");
 		Run();
+		Assert.True(Refused("HintsScreen OnRemoveLetters"));
 		Tap("HintsScreen OnSolve");
 		Run();
 		Assert.Equal((3, 2, 2), (P._Coins, P._Progress, G._CurrentLevel));
