@@ -27,6 +27,7 @@ public class CNotifyForm : CInteractionBase
 		_WrongEmailLabel.gameObject.SetActive(false);
 		_NotifyButton.gameObject.SetActive(true);
 		_SeeAllButton.gameObject.SetActive(false);
+		_DismissButton.gameObject.SetActive(true);
 	}
 	
 	public void OnNotify()

@@ -107,9 +107,9 @@ public class CShopScreen : CBaseScreen, IContextScreen
 		// alpha and cannot be clicked.
 		if( PlayerPrefs.GetString("GameMode").Equals("Normal") )
 		{
+			coinsCheckbox.GetComponent<BoxCollider2D>().enabled =true;
 			coinsCheckbox.SetChecked(true,true);
 			coinsCheckboxLabel.color = new Color(coinsCheckboxLabel.color.r,coinsCheckboxLabel.color.g,coinsCheckboxLabel.color.b,1);
-			coinsCheckbox.GetComponent<BoxCollider2D>().enabled =true;
 		}
 		else
 		{

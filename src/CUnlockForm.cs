@@ -33,7 +33,6 @@ public class CUnlockForm : CInteractionBase
     {
         // All views and the Play Now button start hidden, so whatever a previous opening left
         // showing is cleared before one view is chosen.
-        gameObject.SetActive(true);
         _AvailableView.SetActive(false);
         _UnavailableView.SetActive(false);
         _DoneView.SetActive(false);
@@ -52,6 +51,7 @@ public class CUnlockForm : CInteractionBase
         {
             ShowUnavailable();
         }
+        gameObject.SetActive(true);
     }
 
     /// <summary>

@@ -279,7 +279,7 @@ public class LeaderboardHandler : MonoBehaviour {
 				if (string.IsNullOrEmpty (uCode)) {
 					uCode = "29VF5";
 				}
-				txtWinner.text = "You have won the daily contest for <color=#EE3D3DFF>25/11/2016</color>.\nwe'll be in touch with you shortly";
+				txtWinner.text = "You have won the daily contest for <color=#EE3D3DFF>" + uDate + "</color>.\nwe'll be in touch with you shortly";
 				_panelWinner.SetActive (true);
 			}
 

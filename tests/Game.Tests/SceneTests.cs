@@ -86,9 +86,9 @@ public class SceneTests : IDisposable
 	public void HomeClassicStartsTheGame()
 	{
 		Open("Home");
-		T("Home BtnGameMode Classic");
+		T("Home BtnGameMode Normal");
 		EngineLoop.Run(0.1f);
-		Assert.Equal("Classic", PlayerPrefs.GetString("GameMode"));
+		Assert.Equal("Normal", PlayerPrefs.GetString("GameMode"));
 		Assert.Equal("GamePlay_0", EngineLoop.CurrentScene);
 	}
 
@@ -162,6 +162,7 @@ public class SceneTests : IDisposable
 		Reload("GamePlay_0");
 		LeaderboardHandler b = LeaderboardHandler.Instance;
 		Assert.True(W.RunUntil(() => b._panelWinner.activeSelf) && iTween.paused);
+		Assert.Contains(now.AddDays(-1).ToString("yyyy-MM-dd"), b.txtWinner.text);
 		T("Leaderboard BtnBackWinner");
 		Assert.False(b._panelWinner.activeSelf || iTween.paused);
 		Solve();

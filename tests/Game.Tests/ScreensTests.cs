@@ -22,6 +22,7 @@ public class ScreensTests : IDisposable
 		Shop();
 		var items = L._ShopScreen._PaidShopItems;
 		Assert.Equal((true, false), Tabs);
+		Assert.True(Refused("CoinsTab OnClick"));
 		Assert.Equal("100 250 750 2000 5000", string.Join(" ", items.Select(i => i._Label.text)));
 		Assert.Equal("$0.99 $1.99 $4.99 $9.99 $19.99", string.Join(" ", items.Select(i => i._Price.text)));
 		Assert.Equal(new[] { false, true, true, true, true }, items.Select(i => i._Info.gameObject.activeSelf));
@@ -172,6 +173,9 @@ public class ScreensTests : IDisposable
 		Assert.Contains(GPIDs.achievement_achievement_3, Achieved);
 		Tap("UnlockForm OnPlayNow");
 		Assert.Equal((false, 4, true), (U.gameObject.activeSelf, G._CurrentLevel, G._Icon.activeSelf));
+		Menu(); // closes the shop that the store dialog opened
+		Open("OnNewPuzzles");
+		Assert.True(U._UnavailableView.activeSelf && !Refused("UnlockForm OnBack"));
 	}
 
 	[Fact]
@@ -200,5 +204,11 @@ public class ScreensTests : IDisposable
 		Assert.StartsWith("Mail to support@puzzles.example: Notify me of new puzzles", EtceteraAndroid.LastMail);
 		Tap("NotifyForm OnDismiss");
 		Assert.False(G._NotifyForm.gameObject.activeSelf);
+		Tap("GameScreen OnThumbs");
+		Run();
+		Tap("Thumb 003 OnThumbPress");
+		Run();
+		Type(Answer);
+		Assert.False(Refused("NotifyForm OnDismiss"));
 	}
 }
