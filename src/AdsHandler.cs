@@ -104,6 +104,8 @@ public class AdsHandler : MonoBehaviour
 			interstitial.Destroy ();
 		}
 		interstitial = new InterstitialAd (adUnitId);
+		// A shown interstitial is used up, so a new one is requested once it closes.
+		interstitial.OnAdClosed += (sender, args) => RequestInterstitial ();
 		// Create an empty ad request.
 		AdRequest request = new AdRequest.Builder ().Build ();
 		// Load the interstitial with the request.

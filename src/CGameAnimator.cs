@@ -163,6 +163,7 @@ public class CGameAnimator: MonoBehaviour
 		_BlinkSprite = sprite;
 		_BlinkColor = sprite._Color;
 		_BlinkProgress = 0;
+		blinkUpdating = false;
 		blinkRun = true;
 		_BlinkStartTime = Time.time;
 	}

@@ -28,6 +28,7 @@ public class CNotifyForm : CInteractionBase
 		_NotifyButton.gameObject.SetActive(true);
 		_SeeAllButton.gameObject.SetActive(false);
 		_DismissButton.gameObject.SetActive(true);
+		_TextBox.gameObject.SetActive(true);
 	}
 	
 	public void OnNotify()

@@ -45,6 +45,7 @@ public class CUnlockForm : CInteractionBase
             EtceteraAndroid.showEmailComposer("support@puzzles.example",
                     "Finished all the Levels! Inform me when you update the game with more levels.", string.Empty,
                     true);
+            ShowUnavailable();
         }
 
         else
@@ -87,10 +88,6 @@ public class CUnlockForm : CInteractionBase
     private void ShowUnavailable()
     {
         _UnavailableView.SetActive(true);
-
-        EtceteraAndroid.showEmailComposer("support@puzzles.example",
-           "Finished all the Levels! Inform me when you update the game with more levels.", string.Empty,
-           true);
 
         // The +1 counts the current level as still left. With 50 levels and progress 48, this
         // reads 3 puzzles left.

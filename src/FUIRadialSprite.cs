@@ -39,7 +39,7 @@ public class FUIRadialSprite : MonoBehaviour
 	
 	void Start()
 	{
-		m_Sprite = _Atlas.GetSprite(_SpriteGUID);
+		m_Sprite = _Atlas != null ? _Atlas.GetSprite(_SpriteGUID) : null;
 		CreateMesh();
 	}
 	
@@ -58,9 +58,7 @@ public class FUIRadialSprite : MonoBehaviour
 			{
 				case EAnchor.CENTER:
 				{
-					// The fan is built around its centre, so CENTER needs no shift, and it differs
-					// from BOTTOM_LEFT only through the other anchors' offsets.
-					offset = new Vector3(0, 0, 0);
+					offset = new Vector3(-_Width / 2, -_Height / 2, 0);
 					break;
 				}
 				case EAnchor.TOP_LEFT:
@@ -104,6 +102,9 @@ public class FUIRadialSprite : MonoBehaviour
 					break;
 				}
 			}
+			// The offsets above place the box's bottom-left corner; the fan is built around its
+			// centre, half the size in from that corner.
+			offset += new Vector3(_Width / 2, _Height / 2, 0);
 			
 			// When atlas or sprite is missing the filter mesh is set to null instead of being
 			// edited.

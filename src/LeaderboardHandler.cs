@@ -145,13 +145,15 @@ public class LeaderboardHandler : MonoBehaviour {
 		WWW web = new WWW (url);
 		yield return web;
 
+		// The request is over, so a failed one or an answer that is no JSON leaves no loading
+		// panel behind and lets the next load run.
+		_panelLoading.SetActive (false);
+		isFetching = false;
 
 		Debug.Log (web.text);
 
 		JObject Info = JObject.Parse (web.text);
 		int status = Info["status"].AsInt;
-
-		_panelLoading.SetActive (false);
 
 		if (status == -1) {
 			isFetching = false;
@@ -183,8 +185,6 @@ public class LeaderboardHandler : MonoBehaviour {
 			cellData.txtPoints.text = ""+_LeaderboardDate [i]._Points + " Pts";
 			objCell.transform.SetParent (_content.transform, false);
 		}
-
-		isFetching = false;
 	}
 
 	IEnumerator GetData_Alltime()
@@ -200,13 +200,13 @@ public class LeaderboardHandler : MonoBehaviour {
 		WWW web = new WWW (url);
 		yield return web;
 
+		_panelLoading.SetActive (false);
 
 		Debug.Log (web.text);
 
 		JObject Info = JObject.Parse (web.text);
 		JObject jSon = Info ["users"];
 		_LeaderboardAllTime.Clear ();
-		_panelLoading.SetActive (false);
 		for (int i = 0; i < jSon.Count; i++) {
 			LeaderData temp = new LeaderData ();
 			temp._Name = (string)jSon [i] ["user_name"];

@@ -1,4 +1,4 @@
-// Stands in for the Google Mobile Ads SDK: ads load at once with no content; Show raises opening, started, rewarded and closed in order.
+// Stands in for the Google Mobile Ads SDK: ads load at once with no content; the video's Show raises opening, started, rewarded and closed in order, the interstitial's closed.
 using System;
 
 namespace GoogleMobileAds.Api.Mediation
@@ -63,6 +63,7 @@ namespace GoogleMobileAds.Api
 	{
 		readonly string _UnitId;
 		bool _Loaded;
+		public event EventHandler<EventArgs> OnAdClosed;
 
 		public InterstitialAd(string adUnitId) { _UnitId = adUnitId; }
 		public void LoadAd(AdRequest request) { _Loaded = true; Console.WriteLine("Ad: interstitial loaded " + _UnitId); }
@@ -73,6 +74,7 @@ namespace GoogleMobileAds.Api
 			if(!_Loaded) return;
 			_Loaded = false;
 			Console.WriteLine("Ad: interstitial shown " + _UnitId);
+			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 
 		public void Destroy() { _Loaded = false; }

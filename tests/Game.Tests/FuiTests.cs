@@ -177,6 +177,21 @@ public class FuiTests
 	}
 
 	[Fact]
+	public void RadialSpriteFansFromTheCentreOfItsAnchoredBoxAndIsClearedWithoutAnAtlas()
+	{
+		var r = W.Make<FUIRadialSprite>("Radial");
+		r._Atlas = W.Atlas; r._SpriteGUID = "blank";
+		r._Width = 100; r._Height = 50; r._Anchor = EAnchor.BOTTOM_LEFT; r._To = 360;
+		var bare = W.Make<FUIRadialSprite>("Bare");
+		bare.GetComponent<MeshFilter>().sharedMesh = new Mesh();
+		EngineLoop.Step();
+		Vector3[] v = r.GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Equal(P(50, 25), v[0]);
+		Assert.Equal(new[] { 0f, 100f, 0f, 50f }, new[] { v.Min(p => p.x), v.Max(p => p.x), v.Min(p => p.y), v.Max(p => p.y) }.Select(f => (float)System.Math.Round(f, 3)));
+		Assert.Null(bare.GetComponent<MeshFilter>().sharedMesh);
+	}
+
+	[Fact]
 	public void SlicedSpriteHasSixteenVerticesAndShrinksBordersToFitEachRowAtItsOwnBorder()
 	{
 		var i = W.Atlas._Sprites[0];

@@ -169,6 +169,10 @@ public class SceneTests : IDisposable
 		T("GameScreen OnMenu");
 		Assert.True(W.RunUntil(() => List("MenuScreen GetLeaderboard") == "1.Bob 3 Pts / 1 3 Points"));
 		Assert.Equal("1.Bob 6 Pts / 1 6 Points", List("Leaderboard GetLeaderboard AllTime"));
+		// A load that fails takes its loading panel down and lets the next one run.
+		server.Stop();
+		List("Leaderboard GetLeaderboard Date");
+		(server = new GameServer()).Start(Environment.GetEnvironmentVariable("GAME_SERVER"));
 		Assert.Equal(" / 0 0 Points", List("Leaderboard SetDate 2001-01-01"));
 	}
 
@@ -233,6 +237,7 @@ public class SceneTests : IDisposable
 			T("Ads ShowAds");
 			Console.SetOut(o);
 			T("Ads FullAd");
+			T("Ads FullAd"); // a new interstitial was loaded when the first closed
 		}
 		finally
 		{
@@ -240,7 +245,7 @@ public class SceneTests : IDisposable
 			v.OnAdOpening -= open; v.OnAdStarted -= start; v.OnAdRewarded -= reward; v.OnAdClosed -= close;
 		}
 		Assert.Equal(new[] { "opening", "started", "rewarded", "closed", "opening", "started", "rewarded", "closed" }, seen);
-		Assert.Contains("Ad: interstitial shown", o.ToString());
+		Assert.Equal(2, o.ToString().Split("Ad: interstitial shown").Length - 1);
 		Open("Home");
 		T("Home AdsTest");
 		Assert.Equal("ca-app-pub-0000000000000000/0000000000 280x80 Centered", Prime31.AdMobAndroid.Banners.Last());

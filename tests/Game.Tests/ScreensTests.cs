@@ -147,13 +147,20 @@ public class ScreensTests : IDisposable
 	}
 
 	[Fact]
-	public void UnlockFormCountsPuzzlesLeftBeforeTheBaseLevelsAreDone()
+	public void UnlockFormCountsPuzzlesLeftBeforeTheBaseLevelsAreDoneAndAsksForMailOnlyWhenAllAre()
 	{
 		Open("OnNewPuzzles");
 		Assert.True(U._UnavailableView.activeSelf && !U._AvailableView.activeSelf);
 		Assert.Equal("You have 3 puzzles left.", U._PuzzlesLeft._TextMesh.text.Replace("\n", " "));
+		Assert.Null(EtceteraAndroid.LastMail);
 		Tap("UnlockForm OnBack");
 		Assert.False(U.gameObject.activeSelf);
+		// All levels of all packs done: the menu no longer offers New Puzzles, the form still counts.
+		Restart(p => { p._Progress = 7; p._FinishedLastLevel = true; p._UpdatePacksUnlocked = 2; });
+		G.ShowUnlockForm();
+		Assert.Equal("You have 0 puzzles left.", U._PuzzlesLeft._TextMesh.text.Replace("\n", " "));
+		Assert.StartsWith("Mail to support@puzzles.example: Finished all", EtceteraAndroid.LastMail);
+		Assert.False(Refused("UnlockForm OnBack"));
 	}
 
 	[Fact]
