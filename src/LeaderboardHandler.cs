@@ -156,7 +156,6 @@ public class LeaderboardHandler : MonoBehaviour {
 		int status = Info["status"].AsInt;
 
 		if (status == -1) {
-			isFetching = false;
 			yield break;
 		}
 		JObject jSon = Info ["users"];
