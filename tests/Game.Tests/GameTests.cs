@@ -7,7 +7,7 @@ using Xunit;
 using W = TestWorld;
 using static Play;
 
-// Jobs 3-7 and 14 of issue 9 in GamePlay_0 as the host builds and taps it.
+// The puzzle, hints, info, level grid, menu and exit in GamePlay_0 as the host builds and taps it.
 public class GameTests : IDisposable
 {
 	public GameTests() => Fresh();

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Jobs 8-13 of issue 9: the shop, friends, settings, unlock and notify forms in GamePlay_0 as the host taps them.
+// The shop, friends, settings, unlock and notify forms in GamePlay_0 as the host taps them.
 public class ScreensTests : IDisposable
 {
 	public ScreensTests() => Fresh();
