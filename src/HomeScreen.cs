@@ -147,7 +147,7 @@ public class HomeScreen : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JObject Info = JObject.Parse (web.text);
+		JSONNode Info = JSON.Parse (web.text);
 		int status = Info ["status"].AsInt;
 
 		_panleLoading.SetActive (false);

@@ -152,23 +152,23 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JObject Info = JObject.Parse (web.text);
+		JSONNode Info = JSON.Parse (web.text);
 		int status = Info["status"].AsInt;
 
 		if (status == -1) {
 			yield break;
 		}
-		JObject jSon = Info ["users"];
+		JSONNode jSon = Info ["users"];
 		_LeaderboardDate.Clear ();
 		for (int i = 0; i < jSon.Count; i++) {
 			LeaderData temp = new LeaderData ();
-			temp._Name = (string)jSon [i] ["user_name"];
+			temp._Name = jSon [i] ["user_name"];
 			temp._Rank = jSon [i] ["rank"].AsInt;
 			temp._Points = jSon [i] ["score"].AsInt;
 			_LeaderboardDate.Add (temp);
 		}
 			
-		txtMyRank.text = (string)Info ["myresult"] ["rank"];
+		txtMyRank.text = Info ["myresult"] ["rank"];
 		txtMyRankPoins.text = (string)Info ["myresult"] ["score"] + " Points";
 
 		if (_LeaderboardDate.Count == 0) {
@@ -203,18 +203,18 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JObject Info = JObject.Parse (web.text);
-		JObject jSon = Info ["users"];
+		JSONNode Info = JSON.Parse (web.text);
+		JSONNode jSon = Info ["users"];
 		_LeaderboardAllTime.Clear ();
 		for (int i = 0; i < jSon.Count; i++) {
 			LeaderData temp = new LeaderData ();
-			temp._Name = (string)jSon [i] ["user_name"];
+			temp._Name = jSon [i] ["user_name"];
 			temp._Rank = jSon [i] ["rank"].AsInt;
 			temp._Points = jSon [i] ["score"].AsInt;
 			_LeaderboardAllTime.Add (temp);
 		}
 
-		txtMyRank.text = (string)Info ["my_over_all_result"] ["rank"];
+		txtMyRank.text = Info ["my_over_all_result"] ["rank"];
 		txtMyRankPoins.text = (string)Info ["my_over_all_result"] ["score"] + " Points";
 
 		for (int i = 0; i < _LeaderboardAllTime.Count; i++) {
@@ -263,15 +263,15 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JObject Info = JObject.Parse (web.text);
+		JSONNode Info = JSON.Parse (web.text);
 
 		int status = Info ["status"].AsInt;
 
 		if (status == 1) {
-			string uEmail = (string)Info ["users"] ["user_email"];
-			string uName = (string)Info ["users"] ["user_name"];
-			string uDate = (string)Info ["users"] ["game_date"];
-			string uCode = (string)Info ["users"] ["wincode"];
+			string uEmail = Info ["users"] ["user_email"];
+			string uName = Info ["users"] ["user_name"];
+			string uDate = Info ["users"] ["game_date"];
+			string uCode = Info ["users"] ["wincode"];
 			int uScore = Info ["users"] ["score"].AsInt;
 			if (PlayerPrefs.GetString ("Email").Equals (uEmail)) {
 				iTween.Pause ();

@@ -4,21 +4,19 @@ using System.Text.Json;
 
 namespace SimpleJSON
 {
-	public class JObject
+	public class JSONNode
 	{
 		readonly JsonElement _E;
-		JObject(JsonElement e) { _E = e; }
+		internal JSONNode(JsonElement e) { _E = e; }
 
-		public static JObject Parse(string text) { return new JObject(JsonDocument.Parse(text).RootElement.Clone()); }
-
-		public JObject this[string key]
+		public JSONNode this[string key]
 		{
-			get { return new JObject(_E.ValueKind == JsonValueKind.Object && _E.TryGetProperty(key, out var v) ? v : default); }
+			get { return new JSONNode(_E.ValueKind == JsonValueKind.Object && _E.TryGetProperty(key, out var v) ? v : default); }
 		}
 
-		public JObject this[int i]
+		public JSONNode this[int i]
 		{
-			get { return new JObject(_E.ValueKind == JsonValueKind.Array && i >= 0 && i < _E.GetArrayLength() ? _E[i] : default); }
+			get { return new JSONNode(_E.ValueKind == JsonValueKind.Array && i >= 0 && i < _E.GetArrayLength() ? _E[i] : default); }
 		}
 
 		public int Count
@@ -36,7 +34,7 @@ namespace SimpleJSON
 			}
 		}
 
-		public static implicit operator string(JObject o)
+		public static implicit operator string(JSONNode o)
 		{
 			if(o == null) return null;
 			switch(o._E.ValueKind)
@@ -49,5 +47,10 @@ namespace SimpleJSON
 		}
 
 		public override string ToString() { return (string)this ?? ""; }
+	}
+
+	public static class JSON
+	{
+		public static JSONNode Parse(string text) { return new JSONNode(JsonDocument.Parse(text).RootElement.Clone()); }
 	}
 }
