@@ -147,8 +147,8 @@ public class HomeScreen : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JSONNode Info = JSON.Parse (web.text);
-		int status = Info ["status"].AsInt;
+		JSONNode info = JSON.Parse (web.text);
+		int status = info ["status"].AsInt;
 
 		_panleLoading.SetActive (false);
 

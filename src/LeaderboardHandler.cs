@@ -45,7 +45,7 @@ public class LeaderboardHandler : MonoBehaviour {
 	{
 		Instance = this;
 
-		GooglePlayGames.BasicApi.PlayGamesClientConfiguration config = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder()
+		PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder()
 			.Build();
 
 
@@ -64,10 +64,10 @@ public class LeaderboardHandler : MonoBehaviour {
 	void Start () {
 		FlurryAnalytics.Instance.StartSession("YOUR_FLURRY_KEY_1","YOUR_FLURRY_KEY_2", true);
 
-		string _today = DateTime.Now.ToString ("yyyy-MM-dd");
-		string _winnerDay = new DateTime (2016, 11, 07).ToString ("yyyy-MM-dd");
+		string today = DateTime.Now.ToString ("yyyy-MM-dd");
+		string winnerDay = new DateTime (2016, 11, 07).ToString ("yyyy-MM-dd");
 
-		if (_winnerDay.Equals (_today)) {
+		if (winnerDay.Equals (today)) {
 			Debug.LogError ("ikikdcnsbsds");
 		}
 
@@ -89,12 +89,12 @@ public class LeaderboardHandler : MonoBehaviour {
 		GetLeaderboard ("Date");
 	}
 
-	public void GetLeaderboard(string typr)
+	public void GetLeaderboard(string type)
 	{
 		_panelLeaderboard.SetActive (true);
 		_objHide.SetActive (true);
 		objHideMenu.SetActive (true);
-		if (typr.Equals ("Date")) {
+		if (type.Equals ("Date")) {
 			StartCoroutine (GetData_Date ());
 			btnToday.interactable = false;
 			btnAllTime.interactable = true;
@@ -128,9 +128,9 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		isFetching = true;
 
-		PrfbLeaderBoard[] _p = _content.GetComponentsInChildren<PrfbLeaderBoard> ();
-		for (int i = 0; i < _p.Length; i++) {
-			Destroy (_p [i].gameObject);
+		PrfbLeaderBoard[] cells = _content.GetComponentsInChildren<PrfbLeaderBoard> ();
+		for (int i = 0; i < cells.Length; i++) {
+			Destroy (cells [i].gameObject);
 		}
 		if (string.IsNullOrEmpty (PlayerPrefs.GetString ("Email"))) {
 			PlayerPrefs.SetString ("Email", PlayGamesPlatform.Instance.GetUserEmail());
@@ -152,24 +152,24 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JSONNode Info = JSON.Parse (web.text);
-		int status = Info["status"].AsInt;
+		JSONNode info = JSON.Parse (web.text);
+		int status = info["status"].AsInt;
 
 		if (status == -1) {
 			yield break;
 		}
-		JSONNode jSon = Info ["users"];
+		JSONNode users = info ["users"];
 		_LeaderboardDate.Clear ();
-		for (int i = 0; i < jSon.Count; i++) {
-			LeaderData temp = new LeaderData ();
-			temp._Name = jSon [i] ["user_name"];
-			temp._Rank = jSon [i] ["rank"].AsInt;
-			temp._Points = jSon [i] ["score"].AsInt;
-			_LeaderboardDate.Add (temp);
+		for (int i = 0; i < users.Count; i++) {
+			LeaderData leader = new LeaderData ();
+			leader._Name = users [i] ["user_name"];
+			leader._Rank = users [i] ["rank"].AsInt;
+			leader._Points = users [i] ["score"].AsInt;
+			_LeaderboardDate.Add (leader);
 		}
 			
-		txtMyRank.text = Info ["myresult"] ["rank"];
-		txtMyRankPoins.text = (string)Info ["myresult"] ["score"] + " Points";
+		txtMyRank.text = info ["myresult"] ["rank"];
+		txtMyRankPoins.text = (string)info ["myresult"] ["score"] + " Points";
 
 		if (_LeaderboardDate.Count == 0) {
 			txtMyRank.text = "0";
@@ -188,9 +188,9 @@ public class LeaderboardHandler : MonoBehaviour {
 
 	IEnumerator GetData_Alltime()
 	{
-		PrfbLeaderBoard[] _p = _content.GetComponentsInChildren<PrfbLeaderBoard> ();
-		for (int i = 0; i < _p.Length; i++) {
-			Destroy (_p [i].gameObject);
+		PrfbLeaderBoard[] cells = _content.GetComponentsInChildren<PrfbLeaderBoard> ();
+		for (int i = 0; i < cells.Length; i++) {
+			Destroy (cells [i].gameObject);
 		}
 		_panelLoading.SetActive (true);
 		string url = _ServerUrl + "/UserScore/GetOverallResult?limit=20&user_email="+PlayerPrefs.GetString("Email")+"";
@@ -203,19 +203,19 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JSONNode Info = JSON.Parse (web.text);
-		JSONNode jSon = Info ["users"];
+		JSONNode info = JSON.Parse (web.text);
+		JSONNode users = info ["users"];
 		_LeaderboardAllTime.Clear ();
-		for (int i = 0; i < jSon.Count; i++) {
-			LeaderData temp = new LeaderData ();
-			temp._Name = jSon [i] ["user_name"];
-			temp._Rank = jSon [i] ["rank"].AsInt;
-			temp._Points = jSon [i] ["score"].AsInt;
-			_LeaderboardAllTime.Add (temp);
+		for (int i = 0; i < users.Count; i++) {
+			LeaderData leader = new LeaderData ();
+			leader._Name = users [i] ["user_name"];
+			leader._Rank = users [i] ["rank"].AsInt;
+			leader._Points = users [i] ["score"].AsInt;
+			_LeaderboardAllTime.Add (leader);
 		}
 
-		txtMyRank.text = Info ["my_over_all_result"] ["rank"];
-		txtMyRankPoins.text = (string)Info ["my_over_all_result"] ["score"] + " Points";
+		txtMyRank.text = info ["my_over_all_result"] ["rank"];
+		txtMyRankPoins.text = (string)info ["my_over_all_result"] ["score"] + " Points";
 
 		for (int i = 0; i < _LeaderboardAllTime.Count; i++) {
 			GameObject objCell = Instantiate (_prfbLeader) as GameObject;
@@ -263,16 +263,16 @@ public class LeaderboardHandler : MonoBehaviour {
 
 		Debug.Log (web.text);
 
-		JSONNode Info = JSON.Parse (web.text);
+		JSONNode info = JSON.Parse (web.text);
 
-		int status = Info ["status"].AsInt;
+		int status = info ["status"].AsInt;
 
 		if (status == 1) {
-			string uEmail = Info ["users"] ["user_email"];
-			string uName = Info ["users"] ["user_name"];
-			string uDate = Info ["users"] ["game_date"];
-			string uCode = Info ["users"] ["wincode"];
-			int uScore = Info ["users"] ["score"].AsInt;
+			string uEmail = info ["users"] ["user_email"];
+			string uName = info ["users"] ["user_name"];
+			string uDate = info ["users"] ["game_date"];
+			string uCode = info ["users"] ["wincode"];
+			int uScore = info ["users"] ["score"].AsInt;
 			if (PlayerPrefs.GetString ("Email").Equals (uEmail)) {
 				iTween.Pause ();
 				if (string.IsNullOrEmpty (uCode)) {
