@@ -58,29 +58,29 @@ public class CScrollview : CScrollWidget
 		// Momentum decays toward zero; a larger _MomentumDamping stops it sooner.
 		_Momentum = Mathf.Lerp(_Momentum, 0.0f, Time.deltaTime * _MomentumDamping);
 	
-		float globalPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.x : transform.localPosition.y;
-		float newGlobalPosition = Mathf.Clamp(globalPosition, _Range.x, _Range.y);
+		float position = _Direction == EDirection.HORIZONTAL ? transform.localPosition.x : transform.localPosition.y;
+		float clampedPosition = Mathf.Clamp(position, _Range.x, _Range.y);
 		
 		// Distance past the nearest range edge; zero while inside _Range.
-		float excessY = globalPosition - newGlobalPosition;
+		float excess = position - clampedPosition;
 
 		// Spring force is proportional to overshoot and opposes it, so content past an edge is
 		// pulled back while momentum still acts.
-		float posGlobal = (((_Direction == EDirection.HORIZONTAL ? transform.localPosition.x : transform.localPosition.y)) + (_Momentum - (excessY * _SpringStrength)) * Time.deltaTime);
+		float newPosition = position + (_Momentum - excess * _SpringStrength) * Time.deltaTime;
 		
-		transform.localPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.WithX(posGlobal) : transform.localPosition.WithY(posGlobal);
+		transform.localPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.WithX(newPosition) : transform.localPosition.WithY(newPosition);
 	}
 	
 	void HandleDrag()
 	{
-		float globalPosition = (_Direction == EDirection.HORIZONTAL ? _StartDragPosition.x : _StartDragPosition.y) + _AccumulatedDrag;
-		float newGlobalPosition = Mathf.Clamp(globalPosition, _Range.x, _Range.y);
+		float position = (_Direction == EDirection.HORIZONTAL ? _StartDragPosition.x : _StartDragPosition.y) + _AccumulatedDrag;
+		float clampedPosition = Mathf.Clamp(position, _Range.x, _Range.y);
 
 		// Overshoot shows at only _ExcessResistance of its size: 50 units past the edge displays
 		// as 10 with the default 0.2.
-		float excessY = globalPosition - newGlobalPosition;
+		float excess = position - clampedPosition;
 		
-		transform.localPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.WithX(newGlobalPosition + (excessY * _ExcessResistance)) : transform.localPosition.WithY(newGlobalPosition + (excessY * _ExcessResistance));
+		transform.localPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.WithX(clampedPosition + (excess * _ExcessResistance)) : transform.localPosition.WithY(clampedPosition + (excess * _ExcessResistance));
 	}
 	
 	void ChangeState(EState newState)
@@ -106,29 +106,29 @@ public class CScrollview : CScrollWidget
 	/// </summary>
 	void InitDrag()
 	{
-		float globalPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.x : transform.localPosition.y;
-		float newGlobalPosition = Mathf.Clamp(globalPosition, _Range.x, _Range.y);
+		float position = _Direction == EDirection.HORIZONTAL ? transform.localPosition.x : transform.localPosition.y;
+		float clampedPosition = Mathf.Clamp(position, _Range.x, _Range.y);
 		
-		float excessY = globalPosition - newGlobalPosition;
+		float excess = position - clampedPosition;
 		
 		// The drag origin is always _Range.x; only the x or y component is read.
 		_StartDragPosition = _Direction == EDirection.HORIZONTAL ? transform.localPosition.WithX(_Range.x) : transform.localPosition.WithY(_Range.x);
 		
-		if(excessY < 0.0f)
+		if(excess < 0.0f)
 		{
 			// Divide by the resistance to undo the damping HandleDrag applies: 10 shown below the
 			// edge becomes -50 of raw drag.
-			_AccumulatedDrag = excessY / _ExcessResistance;
+			_AccumulatedDrag = excess / _ExcessResistance;
 		}
-		else if(excessY > 0.0f)
+		else if(excess > 0.0f)
 		{
 			// Overshoot past _Range.y is measured from _Range.x, so the range length is added
 			// back.
-			_AccumulatedDrag = ((excessY / _ExcessResistance) + (_Range.y - _Range.x));
+			_AccumulatedDrag = ((excess / _ExcessResistance) + (_Range.y - _Range.x));
 		}
 		else
 		{
-			_AccumulatedDrag = globalPosition - _Range.x;
+			_AccumulatedDrag = position - _Range.x;
 		}
 	}
 
