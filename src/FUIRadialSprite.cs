@@ -128,23 +128,23 @@ public class FUIRadialSprite : MonoBehaviour
 				float cosv = Mathf.Cos(m_Angles[i]);
 				float sinv = Mathf.Sin(m_Angles[i]);
 				
-				// Holds the tangent despite its name; it can be infinite or zero on the axes, but
-				// the branch below only uses the safe side.
-				float cotv = sinv / cosv;
+				// The tangent can be infinite or zero on the axes, but the branch below only uses the
+				// safe side.
+				float tanv = sinv / cosv;
 				
 				// Projects the ray onto whichever rectangle edge it hits first; the dominant axis
 				// is pinned to half the size and the other scales by the tangent.
 				if (Mathf.Abs(cosv) > Mathf.Abs(sinv))
 				{
 					float signed = cosv > 0 ? 0.5f : -0.5f;
-					vertices[i + 1] = new Vector3(signed * _Width, signed * cotv * _Height, 0) + offset;
-					uv[i + 1] = uv[0] + new Vector2(signed * dimensionUV.x, signed * cotv * dimensionUV.y);
+					vertices[i + 1] = new Vector3(signed * _Width, signed * tanv * _Height, 0) + offset;
+					uv[i + 1] = uv[0] + new Vector2(signed * dimensionUV.x, signed * tanv * dimensionUV.y);
 				}
 				else
 				{
 					float signed = sinv > 0 ? 0.5f : -0.5f;
-					vertices[i + 1] = new Vector3(signed / cotv * _Width, signed * _Height, 0) + offset;
-					uv[i + 1] = uv[0] + new Vector2(signed / cotv * dimensionUV.x, signed * dimensionUV.y);
+					vertices[i + 1] = new Vector3(signed / tanv * _Width, signed * _Height, 0) + offset;
+					uv[i + 1] = uv[0] + new Vector2(signed / tanv * dimensionUV.x, signed * dimensionUV.y);
 				}
 				
 				colors[i + 1] = _Color;
@@ -199,11 +199,11 @@ public class FUIRadialSprite : MonoBehaviour
 		
 		// First corner direction (45, 135, 225 or 315 degrees past a multiple of 360) strictly
 		// after the start; example: from 370 gives (int)(415/90)=4, so 5*90-45=405.
-		float v = (((int)((from + 45) / 90) + 1) * 90 - 45);
+		float firstCorner = ((int)((from + 45) / 90) + 1) * 90 - 45;
 		
 		// One extra angle per corner crossed so the fan follows the rectangle edges instead of
 		// cutting across corners.
-		for (float at = v; at < to; at += 90)
+		for (float at = firstCorner; at < to; at += 90)
 		{
 			m_Angles.Add(at * Mathf.Deg2Rad);
 		}
