@@ -32,14 +32,14 @@ public class FUIIncrementProgressBar : MonoBehaviour
 		case EProgressBarDirection.HORIZONTAL:
 			// Length runs from _Border at 0 to _Range at 1; e.g. border 10, range 110, value 0.5
 			// gives 60. Values outside 0..1 are clamped.
-			float value1 = _Border + (_Range - _Border) * Mathf.Clamp01(_Value);
-			_Sprite.SetWidth(value1);
+			float width = _Border + (_Range - _Border) * Mathf.Clamp01(_Value);
+			_Sprite.SetWidth(width);
 			// At 0 or below the sprite is hidden, since its length would still be _Border.
 			_Sprite.gameObject.SetActive(_Value > 0.0f);
 			break;
 		case EProgressBarDirection.VERTICAL:
-			float value2 = _Border + (_Range - _Border) * Mathf.Clamp01(_Value);
-			_Sprite.SetHeight(value2);
+			float height = _Border + (_Range - _Border) * Mathf.Clamp01(_Value);
+			_Sprite.SetHeight(height);
 			_Sprite.gameObject.SetActive(_Value > 0.0f);
 			break;
 		}
@@ -52,13 +52,13 @@ public class FUIIncrementProgressBar : MonoBehaviour
 		switch(_Direction)
 		{
 		case EProgressBarDirection.HORIZONTAL:
-			float value1 = _Border + (_Range - _Border) * Mathf.Clamp01(_IncrementValue);
-			_IncrementSprite.SetWidth(value1);
+			float width = _Border + (_Range - _Border) * Mathf.Clamp01(_IncrementValue);
+			_IncrementSprite.SetWidth(width);
 			_IncrementSprite.gameObject.SetActive(_IncrementValue > 0.0f);
 			break;
 		case EProgressBarDirection.VERTICAL:
-			float value2 = _Border + (_Range - _Border) * Mathf.Clamp01(_IncrementValue);
-			_IncrementSprite.SetHeight(value2);
+			float height = _Border + (_Range - _Border) * Mathf.Clamp01(_IncrementValue);
+			_IncrementSprite.SetHeight(height);
 			_IncrementSprite.gameObject.SetActive(_IncrementValue > 0.0f);
 			break;
 		}
