@@ -240,34 +240,34 @@ public class FUIRoot : MonoBehaviour
 		}
 	}
 	
-	public static void SendMessage(FUIEventHandler _handler)
+	public static void SendMessage(FUIEventHandler handler)
 	{
-		if (_handler != null && _handler._Target != null)
+		if (handler != null && handler._Target != null)
 		{
-			if (string.IsNullOrEmpty(_handler._Method))
+			if (string.IsNullOrEmpty(handler._Method))
 			{
 				Debug.LogError ("FUIEventHandler, method is null or empty!");
 				return;
 			}
 			
-			_handler._Target.SendMessage(_handler._Method);
+			handler._Target.SendMessage(handler._Method);
 		}
 	}
 	
-	public static void SendMessage(FUIEventHandler _handler, object param)
+	public static void SendMessage(FUIEventHandler handler, object param)
 	{
-		if (_handler != null && _handler._Target != null)
+		if (handler != null && handler._Target != null)
 		{
-			if (string.IsNullOrEmpty(_handler._Method))
+			if (string.IsNullOrEmpty(handler._Method))
 			{
 				Debug.LogError ("FUIEventHandler, method is null or empty!");
 				return;
 			}
 			
 			// Only the overload with a parameter skips inactive targets.
-			if (_handler._Target.activeSelf)
+			if (handler._Target.activeSelf)
 			{
-				_handler._Target.SendMessage(_handler._Method, param);
+				handler._Target.SendMessage(handler._Method, param);
 			}
 		}
 	}
