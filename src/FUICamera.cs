@@ -19,7 +19,7 @@ public class FUICamera : MonoBehaviour
 
 	void OnResize()
 	{
-		float aspect = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / Screen.height;
 		
 		// Half-height is 320 / aspect, so half-width is always 320: on a 1280x720 screen size is
 		// 180.
