@@ -40,7 +40,7 @@ public class CShopScreen : CBaseScreen, IContextScreen
 	/// <summary>
 	/// Allows one video reward per Layout; Layout re-arms it after each watch.
 	/// </summary>
-	private bool flag;
+	private bool videoRewardReady;
 	private bool openingTwitter;
 	private bool openingFB;
 	private bool leftApp;
@@ -68,7 +68,7 @@ public class CShopScreen : CBaseScreen, IContextScreen
 	
 	public void Layout()
 	{
-		flag = true;
+		videoRewardReady = true;
 		_WatchVideoItem.SetActive( false );
 		
 		_LikeItem.SetActive( !_GameLogic._Player._LikeDone );
@@ -341,9 +341,9 @@ public class CShopScreen : CBaseScreen, IContextScreen
 		CAudioManager.MuteMusic();
 		// The reward is granted right after ShowAds is called, without waiting for the video's
 		// result.
-		if(flag)
+		if(videoRewardReady)
 		{
-			flag=false;
+			videoRewardReady=false;
 			AdsHandler.Instance.ShowAds();
 			IncrementCoins( 3 );
 			Layout();
