@@ -16,9 +16,9 @@ public class CShopItemGUI : CInteractionBase
 	
 	public void OnGetPress()
 	{
-		Dictionary<string, System.Object> parameters1 = new Dictionary<string, System.Object>();
-       parameters1.Add("Action", _Product);
-		Analytics.SendEvent("iapFunnel", parameters1);
+		Dictionary<string, System.Object> parameters = new Dictionary<string, System.Object>();
+       parameters.Add("Action", _Product);
+		Analytics.SendEvent("iapFunnel", parameters);
 		_GameLogic._ShopScreen.OnGetCoins(_Product);
 	}
 }
