@@ -25,10 +25,10 @@ public class CInfoScreen : CBaseScreen
 		// the smaller size.
 		if( _GameLogic._GameScreenTransition < 840.0f )
 		{
-			var text = _Info.gameObject.GetComponent<TextMesh>(); 
-			text.characterSize = 3.0f;
-			text.lineSpacing = 1.0f;
-			_Info.SetText( text.text );
+			var textMesh = _Info.gameObject.GetComponent<TextMesh>(); 
+			textMesh.characterSize = 3.0f;
+			textMesh.lineSpacing = 1.0f;
+			_Info.SetText( textMesh.text );
 		}
 		// Offsets are measured from the bottom edge: divider 190, link 120, iTunes 40 units above
 		// it.
