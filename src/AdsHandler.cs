@@ -51,7 +51,7 @@ public class AdsHandler : MonoBehaviour
 		};
 		//广告开始播放
 		rewardAd.OnAdStarted += (sender, args) => {
-			Debug.Log ((" OnAdStarted "));
+			Debug.Log (" OnAdStarted ");
 		};
 		//广告播放关闭
 		rewardAd.OnAdClosed += (sender, args) => {
@@ -59,11 +59,11 @@ public class AdsHandler : MonoBehaviour
 		};
 		// Called when the user should be left the application (e.g. clicking an ad that launches the Play Store).
 		rewardAd.OnAdLeavingApplication += (sender, args) => {
-			Debug.Log ((" OnAdLeavingApplication "));
+			Debug.Log (" OnAdLeavingApplication ");
 		};
 		// Called when the ad is rewarded.
 		rewardAd.OnAdRewarded += (sender, args) => {
-			Debug.Log ((" OnAdRewarded Type:  " + args.Type + "amount:  " + args.Amount));
+			Debug.Log (" OnAdRewarded Type:  " + args.Type + "amount:  " + args.Amount);
 		};
 	}
 	//视频广告
