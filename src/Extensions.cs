@@ -72,7 +72,7 @@ public static class Extensions
     /// </summary>
     public static int NthIndexOf(this string target, string value, int n)
     {
-        System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(target, "((" + value + ").*?){" + n + "}");
+        Match m = Regex.Match(target, "((" + value + ").*?){" + n + "}");
 
         if (m.Success)
             return m.Groups[2].Captures[n - 1].Index;
