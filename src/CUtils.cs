@@ -44,7 +44,6 @@ public static class CUtils
     public static T FindInParents<T>(GameObject go, Predicate<T> predicate) where T : Component
     {
         Transform parentRef = go.transform;
-        T component = null;
 
         // Tests every T on each level, not just the first, before moving up. Returns null if
         // nothing matches.
@@ -58,7 +57,7 @@ public static class CUtils
             parentRef = parentRef.parent;
         }
 
-        return component;
+        return null;
     }
 
     public static T InstantiateIndexedChild<T>(this Transform parent, GameObject prefab, int index, string name = "Item") where T: Component
