@@ -80,14 +80,14 @@ public class CSlideButton : CScrollWidget
 	void UpdateElements()
 	{
 		// Knob moves from -_Slide/2 at off to +_Slide/2 at on, e.g. -20..20 for the default 40.
-		_Slider.transform.localPosition = _Slider.transform.localPosition.WithX((_Slide * (_Progress - 0.5f)));
+		_Slider.transform.localPosition = _Slider.transform.localPosition.WithX(_Slide * (_Progress - 0.5f));
 		
 		_OnBackground.ChangeColor(_OnBackground._Color.WithAlpha(_Progress));
 		_OffBackground.ChangeColor(_OffBackground._Color.WithAlpha(1.0f - _Progress));
 		
 		// Fully transparent backgrounds are deactivated rather than drawn at zero alpha.
-		_OnBackground.gameObject.SetActive((_Progress > 0.0f));
-		_OffBackground.gameObject.SetActive((_Progress < 1.0f));
+		_OnBackground.gameObject.SetActive(_Progress > 0.0f);
+		_OffBackground.gameObject.SetActive(_Progress < 1.0f);
 	}
 
 	public override void StartDrag() 
